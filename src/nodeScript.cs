@@ -1,0 +1,109 @@
+using UnityEngine;
+
+/// <summary>
+/// Lane node; the boat follows a chain of nodes through nextNode, and left/right input while the
+/// boat is inside the trigger reroutes that chain.
+/// </summary>
+public class nodeScript : MonoBehaviour {
+
+    [SerializeField]
+    private GameObject boat;
+    private moveBoat boatScript;
+    [SerializeField]
+    public GameObject rightNode;
+    [SerializeField]
+    public GameObject leftNode;
+    [SerializeField]
+    public GameObject nextNode;
+    private Vector3 nodePos;
+    [SerializeField]
+    private bool isObstacle;
+
+    // Use this for initialization
+    void Start() {
+
+        boat = GameObject.FindGameObjectWithTag("Player");
+        boatScript = boat.GetComponent<moveBoat>();
+        
+    }
+
+    // Update is called once per frame
+    void Update() {
+        if(nextNode != null)
+        {
+            Debug.DrawLine(transform.position, nextNode.transform.position, Color.blue);
+        }
+        
+
+        
+        
+        // Uses the boat's own height so only x and z are compared; the exact Vector3 match means
+        // the hand-off happens only when the boat lands on the node's x and z.
+        nodePos = new Vector3(transform.position.x, boat.transform.position.y, transform.position.z);
+
+        if (boat.transform.position == nodePos)
+        {
+            boatScript.newPos = nextNode.transform.position;
+        }
+
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+
+    }
+
+    void OnTriggerStay(Collider other)
+    {
+
+        // Arrow keys only count while the player is inside this node's trigger, so each node
+        // handles the turn for its own segment.
+        if (other.gameObject.tag == "Player")
+        {
+            
+            if (Input.GetKeyDown("left"))
+            {
+                goLeft();
+            }
+
+            if (Input.GetKeyDown("right"))
+            {
+                goRight();
+            }
+            
+            
+        }
+    }
+
+
+    /// <summary>
+    /// A missing neighbour leaves nextNode unchanged, so steering toward an edge lane does nothing.
+    /// </summary>
+    public void goLeft()
+    {
+        if (leftNode != null)
+        {
+           nextNode = leftNode;
+        }
+        
+    }
+
+    public void goRight()
+    {
+        if (rightNode != null)
+        {
+            nextNode = rightNode;
+        }
+        
+    }
+
+    public void setNextNode(GameObject newNext)
+    {
+        if (newNext != null)
+        {
+            nextNode = newNext;
+        }
+    }
+
+
+}
