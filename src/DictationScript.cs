@@ -102,7 +102,7 @@ public class DictationScript : MonoBehaviour
         }
         else
         {
-            _dictationCompleteEvent.Invoke(true);
+            _dictationCompleteEvent.Invoke(false);
         }
         
         return successFullMatch;

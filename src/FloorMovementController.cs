@@ -21,19 +21,18 @@ public class FloorMovementController : MonoBehaviour
 
     void Update()
 	{
-        // GetKey is true on every frame a key is held, so a held key starts another coroutine each
-        // frame.
-        if (Input.GetKey("s"))
+        // GetKeyDown is true only on the frame a key goes down, so one press starts one coroutine.
+        if (Input.GetKeyDown("s"))
         {
             _runningProcess = StartCoroutine(Recoil());
         }
 
-        if (Input.GetKey("w"))
+        if (Input.GetKeyDown("w"))
         {
             _runningProcess = StartCoroutine(SpeedBoost());
         }
 
-        if (Input.GetKey("a"))
+        if (Input.GetKeyDown("a"))
         {
             _runningProcess = StartCoroutine(StormRocking());
         }

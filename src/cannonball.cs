@@ -23,7 +23,7 @@ public class cannonball : MonoBehaviour
         startTime = Time.time;
         enemyTargets = GameObject.FindGameObjectsWithTag("target");
         // Picks one of the "target" objects at random as this ball's aim point.
-        enemyHitSpot = enemyTargets[Random.Range(0, enemyTargets.Length - 1)];
+        enemyHitSpot = enemyTargets[Random.Range(0, enemyTargets.Length)];
 
         smoke = GameObject.FindGameObjectWithTag("smoke").GetComponent<ParticleSystem>();
         smoke.Play();

@@ -183,12 +183,12 @@ public class gameManager : MonoBehaviour {
 
     /// <summary>
     /// Moves the boat to the x of the rock's left or right node, then continues the sequence. Any
-    /// other side value leaves x unchanged. A null lastNode returns without continuing.
+    /// other side value leaves x unchanged. A null frontNode returns without continuing.
     /// </summary>
     public void AvoidRock(string side) 
     {
 
-        if (lastNode == null)
+        if (frontNode == null)
         {
             Debug.Log("Missing node");
             return;

@@ -20,9 +20,9 @@ public class processSchedule : MonoBehaviour {
         _textArray = _textFile.text.Split('\n');
 
 
-        // Fixed to 183 entries; indexed by j, each line rewrites the same slots, and a line with
-        // more than 184 tokens overruns the array.
+        // Fixed to 183 entries, filled in the order they are read; more windows overrun the array.
         eventSchedule = new EventScheduleElement[183];
+        int count = 0;
 
         for(int i = 0; i < _textArray.Length; i++)
         {
@@ -33,7 +33,7 @@ public class processSchedule : MonoBehaviour {
                 {
                     // Each entry takes a time and the next token as its end, so the last token of
                     // a line only serves as an end.
-                    eventSchedule[j] = new EventScheduleElement(float.Parse(_wordTimes[j]), float.Parse(_wordTimes[j + 1]),
+                    eventSchedule[count++] = new EventScheduleElement(float.Parse(_wordTimes[j]), float.Parse(_wordTimes[j + 1]),
                         _wordTimes[j]);
                 }
             }

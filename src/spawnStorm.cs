@@ -65,7 +65,7 @@ public class spawnStorm : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// The storm lasts as long as stormSong; once it stops, stopStorm runs once because it
-		// clears nothing else but switching state on later runs.
+		// clears stormActive.
 		if(stormActive == true && stormSong.isPlaying == false)
         {
             stopStorm();
@@ -110,6 +110,7 @@ public class spawnStorm : MonoBehaviour {
     /// </summary>
     public void stopStorm()
     {
+        stormActive = false;
         StartCoroutine(scaleDown());
 
         cloudSystem.GetComponent<Renderer>().material.SetColor("_EmisColor", Color.white);
