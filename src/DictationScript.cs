@@ -127,6 +127,11 @@ public class DictationScript : MonoBehaviour
     /// </summary>
     public void StartDictationRecognition()
     {
+        // A recognizer made before, by an earlier call or a timeout, is disposed first, so
+        // phrases are handled once.
+        if (m_DictationRecognizer != null)
+            m_DictationRecognizer.Dispose();
+
         // Create a new DictationRecognizer.
         m_DictationRecognizer = new DictationRecognizer();
         // A 300 s timeout keeps the session open while nobody has spoken yet.

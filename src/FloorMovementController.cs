@@ -21,25 +21,26 @@ public class FloorMovementController : MonoBehaviour
 
     void Update()
 	{
-        // GetKeyDown is true only on the frame a key goes down, so one press starts one coroutine.
+        // GetKeyDown is true only on the frame a key goes down, so one press stops the running
+        // effect and starts one, as the On* methods do.
         if (Input.GetKeyDown("s"))
         {
-            _runningProcess = StartCoroutine(Recoil());
+            OnFireCannon();
         }
 
         if (Input.GetKeyDown("w"))
         {
-            _runningProcess = StartCoroutine(SpeedBoost());
+            OnSpeedBoost();
         }
 
         if (Input.GetKeyDown("a"))
         {
-            _runningProcess = StartCoroutine(StormRocking());
+            OnStartStorm();
         }
 
         if (Input.GetKey("f"))
         {
-            StopCoroutine(_runningProcess);
+            OnStopFloorMovement();
         }
     }
 

@@ -58,6 +58,7 @@ public class PowerUpBar : MonoBehaviour {
             interpolator += 0.1f;
         }
 
+        transform.localScale = new Vector3((float)_currentLevel / _powerUpThreshold, transform.localScale.y, transform.localScale.z);
 
     }
 

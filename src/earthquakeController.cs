@@ -83,7 +83,7 @@ public class earthquakeController : MonoBehaviour
             interpolator += Time.time - startTime;
             timer += Time.time - startTime;
 
-            if (interpolator < 1f)
+            if (interpolator >= 1f)
             {
                 float temp = startVoltage;
                 startVoltage = endVoltage;

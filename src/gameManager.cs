@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -116,8 +117,8 @@ public class gameManager : MonoBehaviour {
                     lyricMake.lyrics = new List<string>(lines[lineNum].Split(' '));
 
                     foreach (string str in times[lineNum].Split(' ')) {
-                        lyricMake.timing.Add(float.Parse(str));
-                        nextTime = float.Parse(str);
+                        lyricMake.timing.Add(float.Parse(str, CultureInfo.InvariantCulture));
+                        nextTime = float.Parse(str, CultureInfo.InvariantCulture);
 		            }
                     lyricMake.SetLine();
 			        break;

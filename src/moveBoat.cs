@@ -114,8 +114,7 @@ public class moveBoat : FloatingObject {
 
     public void forward()
     {
-        // Sets x and y velocity to zero each call, which cancels any sideways force added in
-        // FixedUpdate.
-        gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, speed);
+        // Keeps the sideways velocity that rowing forces in FixedUpdate build up and sets y to zero.
+        gameObject.GetComponent<Rigidbody>().velocity = new Vector3(gameObject.GetComponent<Rigidbody>().velocity.x, 0, speed);
     }
 }

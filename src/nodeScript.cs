@@ -18,6 +18,7 @@ public class nodeScript : MonoBehaviour {
     private Vector3 nodePos;
     [SerializeField]
     private bool isObstacle;
+    private bool boatInside;
 
     // Use this for initialization
     void Start() {
@@ -37,28 +38,20 @@ public class nodeScript : MonoBehaviour {
 
         
         
-        // Uses the boat's own height so only x and z are compared; the exact Vector3 match means
-        // the hand-off happens only when the boat lands on the node's x and z.
+        // Uses the boat's own height so only x and z are compared; the hand-off happens when the
+        // boat is on the node's x and z within the distance it covers in a frame. An end node has
+        // no next position to hand on.
         nodePos = new Vector3(transform.position.x, boat.transform.position.y, transform.position.z);
 
-        if (boat.transform.position == nodePos)
+        if ((boat.transform.position - nodePos).magnitude <= boat.GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime && nextNode != null)
         {
             boatScript.newPos = nextNode.transform.position;
         }
 
-    }
-
-    void OnTriggerEnter(Collider other)
-    {
-
-    }
-
-    void OnTriggerStay(Collider other)
-    {
-
         // Arrow keys only count while the player is inside this node's trigger, so each node
-        // handles the turn for its own segment.
-        if (other.gameObject.tag == "Player")
+        // handles the turn for its own segment. They are read here, once a frame, as a frame may
+        // run no physics step or several.
+        if (boatInside)
         {
             
             if (Input.GetKeyDown("left"))
@@ -72,6 +65,27 @@ public class nodeScript : MonoBehaviour {
             }
             
             
+        }
+
+    }
+
+    void FixedUpdate()
+    {
+        boatInside = false;
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+
+    }
+
+    void OnTriggerStay(Collider other)
+    {
+
+        // The physics step reports the player inside this node's trigger.
+        if (other.gameObject.tag == "Player")
+        {
+            boatInside = true;
         }
     }
 

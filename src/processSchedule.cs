@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class processSchedule : MonoBehaviour {
@@ -33,7 +34,7 @@ public class processSchedule : MonoBehaviour {
                 {
                     // Each entry takes a time and the next token as its end, so the last token of
                     // a line only serves as an end.
-                    eventSchedule[count++] = new EventScheduleElement(float.Parse(_wordTimes[j]), float.Parse(_wordTimes[j + 1]),
+                    eventSchedule[count++] = new EventScheduleElement(float.Parse(_wordTimes[j], CultureInfo.InvariantCulture), float.Parse(_wordTimes[j + 1], CultureInfo.InvariantCulture),
                         _wordTimes[j]);
                 }
             }

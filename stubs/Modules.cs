@@ -97,6 +97,8 @@ namespace UnityEngine.Windows.Speech
                 DictationComplete?.Invoke(DictationCompletionCause.Complete);
         }
 
+        public void Dispose() => _started.Remove(this);
+
         /// <summary>The host's microphone hears a phrase.</summary>
         public static void Hear(string phrase) => _heard.Enqueue(phrase);
 

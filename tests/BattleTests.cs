@@ -29,6 +29,13 @@ public class BattleTests
         Assert.Equal("row the boat across the bay", Find("LyricText").GetComponent<Text>().text);
         Run("wait 0.5");
         Assert.Equal("<b>Next - </b>hold the wheel and face the storm", Find("NextText").GetComponent<Text>().text);
+
+        // The window after a gap window takes its own index's requirement.
+        Program.Build("battle");
+        Program.Field(typeof(audioTime), "_loudWords").SetValue(Find("SongManager").GetComponent<audioTime>(), new[] { 5 });
+        Run("wait 0.02");
+        EventScheduleElement[] windows = Find("SongManager").GetComponent<audioTime>().eventSchedule;
+        Assert.Equal(("low", "high"), (windows[4].targetVolume, windows[5].targetVolume));
     }
 
     [Fact]
@@ -42,8 +49,8 @@ public class BattleTests
         Run("wait 0.5");
 
         Assert.Equal(2, GameState.cannonMeter); // each of the two bars reads the key
-        Assert.Equal(2f / 7f, Find("CannonBar").transform.localScale.x, 1);
-        Assert.Equal(3f / 9f, Find("SpeedBar").transform.localScale.x, 1);
+        Assert.Equal(2f / 7f, Find("CannonBar").transform.localScale.x, 3);
+        Assert.Equal(3f / 9f, Find("SpeedBar").transform.localScale.x, 3);
     }
 
     [Fact]
@@ -245,6 +252,12 @@ public class BattleTests
         Run("wait 0.5");
         Assert.Equal(stopped, Floor);
         Assert.True(stopped[2] > 5.5f);
+
+        // A key pressed while another effect runs replaces it, so f stops the floor.
+        Run("hold a", "wait 0.1", "release a", "hold s", "wait 0.1", "release s", "wait 0.5", "hold f", "wait 0.02", "release f");
+        stopped = (float[])Floor.Clone();
+        Run("wait 0.5");
+        Assert.Equal(stopped, Floor);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -39,6 +40,21 @@ public class VoyageTests
         Assert.Contains("Loading scene Success", log);
         Run("wait 1.5");
         Assert.InRange(Find("StormWater").transform.localScale.y, 0.9f, 1.1f);
+
+        // Word times are read the same where a comma is the decimal separator.
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Program.Build("voyage");
+            Run("wait 0.1");
+            Assert.Equal(2.5f, Boat.GetComponent<LyricMaker>().timing[1]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -59,6 +75,11 @@ public class VoyageTests
         Run("say hold the wheel and face the storm", "wait 3.2", "say bring the treasure home by day", "wait 0.1");
         Assert.Equal(2, SpeedLevel);
         Assert.DoesNotContain("matched", Run("say bring the treasure home by day", "wait 0.1"));
+
+        // Listen pressed twice still handles each phrase once.
+        Program.Build("voyage");
+        Run("press Listen", "press Listen", "wait 0.1", "say row the boat across the bay", "wait 0.1");
+        Assert.Equal(1, SpeedLevel);
     }
 
     [Fact]
@@ -75,6 +96,12 @@ public class VoyageTests
         Run("hold space", "wait 2");
         Assert.Equal(12f, mover.topSpeed);
         Assert.True(Boat.transform.position.z > 10f);
+
+        // Passing nodes at speed hands on their next positions, and the end node hands on none.
+        string log = Run("wait 3");
+        Assert.True(Boat.transform.position.z > 42f);
+        Assert.Equal(Find("Node2B").transform.position, mover.newPos);
+        Assert.DoesNotContain("Exception", log);
     }
 
     [Fact]
@@ -111,7 +138,7 @@ public class VoyageTests
 
             Assert.Equal(new Vector3(1.5f, 2f, 3f), Find("Follower").transform.localPosition);
             Assert.Contains("Triggered", log);
-            Assert.True(Boat.transform.position.x < -0.1f);
+            Assert.True(Boat.transform.position.x < -1f);
         }
         server.Stop();
         Assert.True(SpinWait.SpinUntil(() => !PSMoveInput.IsConnected, 5000));
