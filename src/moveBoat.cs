@@ -115,6 +115,7 @@ public class moveBoat : FloatingObject {
     public void forward()
     {
         // Keeps the sideways velocity that rowing forces in FixedUpdate build up and sets y to zero.
-        gameObject.GetComponent<Rigidbody>().velocity = new Vector3(gameObject.GetComponent<Rigidbody>().velocity.x, 0, speed);
+        Rigidbody body = gameObject.GetComponent<Rigidbody>();
+        body.velocity = new Vector3(body.velocity.x, 0, speed);
     }
 }

@@ -9,6 +9,7 @@ public class nodeScript : MonoBehaviour {
     [SerializeField]
     private GameObject boat;
     private moveBoat boatScript;
+    private Rigidbody boatBody;
     [SerializeField]
     public GameObject rightNode;
     [SerializeField]
@@ -25,6 +26,7 @@ public class nodeScript : MonoBehaviour {
 
         boat = GameObject.FindGameObjectWithTag("Player");
         boatScript = boat.GetComponent<moveBoat>();
+        boatBody = boat.GetComponent<Rigidbody>();
         
     }
 
@@ -43,7 +45,7 @@ public class nodeScript : MonoBehaviour {
         // no next position to hand on.
         nodePos = new Vector3(transform.position.x, boat.transform.position.y, transform.position.z);
 
-        if ((boat.transform.position - nodePos).magnitude <= boat.GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime && nextNode != null)
+        if ((boat.transform.position - nodePos).magnitude <= boatBody.velocity.magnitude * Time.deltaTime && nextNode != null)
         {
             boatScript.newPos = nextNode.transform.position;
         }

@@ -32,10 +32,10 @@ public class BattleTests
 
         // The window after a gap window takes its own index's requirement.
         Program.Build("battle");
-        Program.Field(typeof(audioTime), "_loudWords").SetValue(Find("SongManager").GetComponent<audioTime>(), new[] { 5 });
+        audioTime song = Find("SongManager").GetComponent<audioTime>();
+        Program.Field(typeof(audioTime), "_loudWords").SetValue(song, new[] { 5 });
         Run("wait 0.02");
-        EventScheduleElement[] windows = Find("SongManager").GetComponent<audioTime>().eventSchedule;
-        Assert.Equal(("low", "high"), (windows[4].targetVolume, windows[5].targetVolume));
+        Assert.Equal(("low", "high"), (song.eventSchedule[4].targetVolume, song.eventSchedule[5].targetVolume));
     }
 
     [Fact]
