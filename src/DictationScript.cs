@@ -78,7 +78,7 @@ public class DictationScript : MonoBehaviour
 
     private bool MatchSongLine(string text)
     {
-        bool successFullMatch = true;
+        bool successfulMatch = true;
         string combinedWords = string.Empty;
 
         // Checks growing prefixes of the line and stops at the first miss. For "yo ho ho" heard as
@@ -89,13 +89,13 @@ public class DictationScript : MonoBehaviour
 
             if (!text.Trim().Contains(combinedWords.Trim()))
             {
-                successFullMatch = false;
+                successfulMatch = false;
                 Debug.LogFormat("Wrong word matched: {0} ({1})", text, i);
                 break;
             }
         }
 
-        if (successFullMatch)
+        if (successfulMatch)
         {
             _dictationCompleteEvent.Invoke(true);
             Debug.LogFormat("String matched: {0}", text);
@@ -105,7 +105,7 @@ public class DictationScript : MonoBehaviour
             _dictationCompleteEvent.Invoke(false);
         }
         
-        return successFullMatch;
+        return successfulMatch;
     }
 
     public void IncrementLine()

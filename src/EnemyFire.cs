@@ -75,8 +75,8 @@ public class EnemyFire : MonoBehaviour
                     target.x = cannonBall.transform.lossyScale.x * 2;
                 }
 
-                GameObject target2 = Instantiate(targetObj);
-                target2.transform.position = new Vector3(target.x, target.y - 2.5f, target.z);
+                GameObject targetMarker = Instantiate(targetObj);
+                targetMarker.transform.position = new Vector3(target.x, target.y - 2.5f, target.z);
 
 
                 GameObject cannon = Instantiate(cannonBall);
@@ -89,7 +89,7 @@ public class EnemyFire : MonoBehaviour
                 // cover the gap in flyTime.
                 cannon.GetComponent<Rigidbody>().velocity = new Vector3(velocity.x / flyTime, -Physics.gravity.y * (flyTime / 2), velocity.z / flyTime);
 
-                cannon.GetComponent<enemyCannonManager>().target = target2;
+                cannon.GetComponent<enemyCannonManager>().target = targetMarker;
             }
 
 

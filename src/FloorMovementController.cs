@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class FloorMovementController : MonoBehaviour
 {
-    FloorController jsC;
+    FloorController floorController;
     Coroutine _runningProcess;
 
     [SerializeField]
@@ -15,8 +15,8 @@ public class FloorMovementController : MonoBehaviour
 
     void Start()
     {
-        jsC = gameObject.GetComponent<FloorController>();
-        jsC.enable();
+        floorController = gameObject.GetComponent<FloorController>();
+        floorController.enable();
     }
 
     void Update()
@@ -53,10 +53,10 @@ public class FloorMovementController : MonoBehaviour
         // the approach to 5 is faster than linear.
         while (interpolator < 1f)
         {
-            jsC.move(0, Mathf.Lerp(jsC.getVoltage(0), endVoltage, interpolator));
-            jsC.move(1, Mathf.Lerp(jsC.getVoltage(1), endVoltage, interpolator));
-            jsC.move(2, Mathf.Lerp(jsC.getVoltage(2), endVoltage, interpolator));
-            jsC.move(3, Mathf.Lerp(jsC.getVoltage(3), endVoltage, interpolator));
+            floorController.move(0, Mathf.Lerp(floorController.getVoltage(0), endVoltage, interpolator));
+            floorController.move(1, Mathf.Lerp(floorController.getVoltage(1), endVoltage, interpolator));
+            floorController.move(2, Mathf.Lerp(floorController.getVoltage(2), endVoltage, interpolator));
+            floorController.move(3, Mathf.Lerp(floorController.getVoltage(3), endVoltage, interpolator));
             interpolator += 0.01f;
             yield return new WaitForSeconds(0.1f);
         }
@@ -76,10 +76,10 @@ public class FloorMovementController : MonoBehaviour
         // between 3 and 7; each half-swing is 100 frames, about 1.7 s at 60 fps.
         while (timer < _rockingDuration)
         {
-            jsC.move(0, Mathf.Lerp(startVoltage, endVoltage, interpolator));
-            jsC.move(1, Mathf.Lerp(endVoltage, startVoltage, interpolator));
-            jsC.move(2, Mathf.Lerp(startVoltage, endVoltage, interpolator));
-            jsC.move(3, Mathf.Lerp(endVoltage, startVoltage, interpolator));
+            floorController.move(0, Mathf.Lerp(startVoltage, endVoltage, interpolator));
+            floorController.move(1, Mathf.Lerp(endVoltage, startVoltage, interpolator));
+            floorController.move(2, Mathf.Lerp(startVoltage, endVoltage, interpolator));
+            floorController.move(3, Mathf.Lerp(endVoltage, startVoltage, interpolator));
             
             interpolator += 0.01f;
             timer = Time.time - startTime;
@@ -110,10 +110,10 @@ public class FloorMovementController : MonoBehaviour
         while (interpolator < 1f)
         {
             // The resting pose is channels 0 and 1 at 8 and channels 2 and 3 at 5.
-            jsC.move(0, Mathf.Lerp(jsC.getVoltage(0), 8f, interpolator));
-            jsC.move(1, Mathf.Lerp(jsC.getVoltage(1), 8f, interpolator));
-            jsC.move(2, Mathf.Lerp(jsC.getVoltage(2), 5f, interpolator));
-            jsC.move(3, Mathf.Lerp(jsC.getVoltage(3), 5f, interpolator));
+            floorController.move(0, Mathf.Lerp(floorController.getVoltage(0), 8f, interpolator));
+            floorController.move(1, Mathf.Lerp(floorController.getVoltage(1), 8f, interpolator));
+            floorController.move(2, Mathf.Lerp(floorController.getVoltage(2), 5f, interpolator));
+            floorController.move(3, Mathf.Lerp(floorController.getVoltage(3), 5f, interpolator));
             interpolator += 0.01f;
             yield return null;
         }
@@ -126,10 +126,10 @@ public class FloorMovementController : MonoBehaviour
     {
         // Recoil is an instant jolt: 0 and 1 drop by 4 and 2 and 3 rise by 1, held for 0.1 s
         // before easing back.
-        jsC.move(0, jsC.getVoltage(0) - 4f);
-        jsC.move(1, jsC.getVoltage(1) - 4f);
-        jsC.move(2, jsC.getVoltage(2) + 1f);
-        jsC.move(3, jsC.getVoltage(3) + 1f);
+        floorController.move(0, floorController.getVoltage(0) - 4f);
+        floorController.move(1, floorController.getVoltage(1) - 4f);
+        floorController.move(2, floorController.getVoltage(2) + 1f);
+        floorController.move(3, floorController.getVoltage(3) + 1f);
 
         yield return new WaitForSeconds(0.1f);
         
@@ -142,10 +142,10 @@ public class FloorMovementController : MonoBehaviour
 
         while (interpolator < 1f)
         {
-            jsC.move(0, Mathf.Lerp(jsC.getVoltage(0), 4f, interpolator));
-            jsC.move(1, Mathf.Lerp(jsC.getVoltage(1), 4f, interpolator));
-            jsC.move(2, Mathf.Lerp(jsC.getVoltage(2), 10f, interpolator));
-            jsC.move(3, Mathf.Lerp(jsC.getVoltage(3), 10f, interpolator));
+            floorController.move(0, Mathf.Lerp(floorController.getVoltage(0), 4f, interpolator));
+            floorController.move(1, Mathf.Lerp(floorController.getVoltage(1), 4f, interpolator));
+            floorController.move(2, Mathf.Lerp(floorController.getVoltage(2), 10f, interpolator));
+            floorController.move(3, Mathf.Lerp(floorController.getVoltage(3), 10f, interpolator));
             // A step of 0.008 gives 125 frames, slower than the 100-frame reset.
             interpolator += 0.008f;
             yield return null;

@@ -46,19 +46,19 @@ public class PowerUpBar : MonoBehaviour {
 
     }
 
-    private IEnumerator FillBar(int initialLevel, int _currentLevel) {
+    private IEnumerator FillBar(int initialLevel, int targetLevel) {
 
         float interpolator = 0.0f;
 
         while (interpolator < 1.0f) {
             // The interpolator steps by 0.1 per frame, so a fill takes about ten frames.
-            transform.localScale = new Vector3(Mathf.Lerp(initialLevel, _currentLevel, interpolator) / _powerUpThreshold, transform.localScale.y, transform.localScale.z);
+            transform.localScale = new Vector3(Mathf.Lerp(initialLevel, targetLevel, interpolator) / _powerUpThreshold, transform.localScale.y, transform.localScale.z);
             yield return null;
 
             interpolator += 0.1f;
         }
 
-        transform.localScale = new Vector3((float)_currentLevel / _powerUpThreshold, transform.localScale.y, transform.localScale.z);
+        transform.localScale = new Vector3((float)targetLevel / _powerUpThreshold, transform.localScale.y, transform.localScale.z);
 
     }
 

@@ -96,14 +96,14 @@ public class audioTime : MonoBehaviour
                 float start = float.Parse(_wordDurations[j], CultureInfo.InvariantCulture);
                 float end = float.Parse(_wordDurations[j+1], CultureInfo.InvariantCulture);
 
-                string a = "low";
+                string loudnessReq = "low";
                 // Windows whose running index is listed in _loudWords need a "high" response. All
                 // others need "low".
                 foreach (int loudWordIdx in _loudWords)
                 {
                     if (_currentWordIdx == loudWordIdx)
                     {
-                        a = "high";
+                        loudnessReq = "high";
                     }
                 }
 
@@ -111,16 +111,16 @@ public class audioTime : MonoBehaviour
                 // this one. For example, lines "1 2 3" and "5 6" give windows 1-2, 2-3, 3-5 and
                 // 5-6.
                 if (i > 0 && j == 0) {
-                    AddEventSchedule(float.Parse(_textArray[i - 1].Split(' ')[_textArray[i - 1].Split(' ').Length - 1], CultureInfo.InvariantCulture), float.Parse(_wordDurations[j], CultureInfo.InvariantCulture), a);
+                    AddEventSchedule(float.Parse(_textArray[i - 1].Split(' ')[_textArray[i - 1].Split(' ').Length - 1], CultureInfo.InvariantCulture), float.Parse(_wordDurations[j], CultureInfo.InvariantCulture), loudnessReq);
                     // The gap took this index, so the window below takes the next index's requirement.
-                    a = System.Array.IndexOf(_loudWords, _currentWordIdx) >= 0 ? "high" : "low";
+                    loudnessReq = System.Array.IndexOf(_loudWords, _currentWordIdx) >= 0 ? "high" : "low";
                 }
 
-                AddEventSchedule(start, end, a );
+                AddEventSchedule(start, end, loudnessReq );
 
                 if (i < _textArray.Length - 1 && j == _wordDurations.Length - 1)
                 {
-                    AddEventSchedule(float.Parse(_wordDurations[j], CultureInfo.InvariantCulture), float.Parse(_textArray[i + 1].Split(' ')[0], CultureInfo.InvariantCulture), a);
+                    AddEventSchedule(float.Parse(_wordDurations[j], CultureInfo.InvariantCulture), float.Parse(_textArray[i + 1].Split(' ')[0], CultureInfo.InvariantCulture), loudnessReq);
                 }
             }
         }

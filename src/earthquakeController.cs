@@ -9,7 +9,7 @@ using UnityEngine;
 public class earthquakeController : MonoBehaviour
 {
 
-    FloorController jsC;
+    FloorController floorController;
     Coroutine _runningProcess;
 
     [SerializeField]
@@ -17,9 +17,9 @@ public class earthquakeController : MonoBehaviour
 
     void Start()
     {
-        jsC = this.gameObject.GetComponent<FloorController>();
-        jsC.enable();
-        jsC.zeroVoltage();
+        floorController = this.gameObject.GetComponent<FloorController>();
+        floorController.enable();
+        floorController.zeroVoltage();
 
         // Starts by easing all four channels from zero toward 5.
         _runningProcess = StartCoroutine(HalfVoltageSmooth());
@@ -40,11 +40,11 @@ public class earthquakeController : MonoBehaviour
 
         while (interpolator < 1.0f)
         {
-            jsC.move(0, Mathf.Lerp(jsC.getVoltage(0), endVoltage, interpolator));
-            jsC.move(1, Mathf.Lerp(jsC.getVoltage(1), endVoltage, interpolator));
+            floorController.move(0, Mathf.Lerp(floorController.getVoltage(0), endVoltage, interpolator));
+            floorController.move(1, Mathf.Lerp(floorController.getVoltage(1), endVoltage, interpolator));
 
-            jsC.move(2, Mathf.Lerp(jsC.getVoltage(2), endVoltage, interpolator));
-            jsC.move(3, Mathf.Lerp(jsC.getVoltage(3), endVoltage, interpolator));
+            floorController.move(2, Mathf.Lerp(floorController.getVoltage(2), endVoltage, interpolator));
+            floorController.move(3, Mathf.Lerp(floorController.getVoltage(3), endVoltage, interpolator));
 
             // Each tick adds the total time elapsed since the start, not the time since the last
             // tick. With 0.1 s ticks the interpolator goes 0, 0.1, 0.3, 0.6, 1.0. Each Lerp starts
@@ -74,11 +74,11 @@ public class earthquakeController : MonoBehaviour
 
         while (timer < _rockingDuration)
         {
-            jsC.move(0, Mathf.Lerp(startVoltage, endVoltage, interpolator));
-            jsC.move(1, Mathf.Lerp(startVoltage, endVoltage, interpolator));
+            floorController.move(0, Mathf.Lerp(startVoltage, endVoltage, interpolator));
+            floorController.move(1, Mathf.Lerp(startVoltage, endVoltage, interpolator));
 
-            jsC.move(2, Mathf.Lerp(endVoltage, startVoltage, interpolator));
-            jsC.move(3, Mathf.Lerp(endVoltage, startVoltage, interpolator));
+            floorController.move(2, Mathf.Lerp(endVoltage, startVoltage, interpolator));
+            floorController.move(3, Mathf.Lerp(endVoltage, startVoltage, interpolator));
 
             interpolator += Time.time - startTime;
             timer += Time.time - startTime;
@@ -106,11 +106,11 @@ public class earthquakeController : MonoBehaviour
         float interpolator = 0;
         float startTime = Time.time;
         while (interpolator < 1f) {
-            jsC.move(0, Mathf.Lerp(jsC.getVoltage(0), 4f, interpolator));
-            jsC.move(1, Mathf.Lerp(jsC.getVoltage(1), 4f, interpolator));
+            floorController.move(0, Mathf.Lerp(floorController.getVoltage(0), 4f, interpolator));
+            floorController.move(1, Mathf.Lerp(floorController.getVoltage(1), 4f, interpolator));
 
-            jsC.move(2, Mathf.Lerp(jsC.getVoltage(2), 5f, interpolator));
-            jsC.move(3, Mathf.Lerp(jsC.getVoltage(3), 5f, interpolator));
+            floorController.move(2, Mathf.Lerp(floorController.getVoltage(2), 5f, interpolator));
+            floorController.move(3, Mathf.Lerp(floorController.getVoltage(3), 5f, interpolator));
 
             interpolator += Time.time - startTime;
 
@@ -123,11 +123,11 @@ public class earthquakeController : MonoBehaviour
     /// </summary>
     IEnumerator Recoil()
     {
-        jsC.move(0, jsC.getVoltage(0) - 1.0f);
-        jsC.move(1, jsC.getVoltage(1) - 1.0f);
+        floorController.move(0, floorController.getVoltage(0) - 1.0f);
+        floorController.move(1, floorController.getVoltage(1) - 1.0f);
 
-        jsC.move(2, jsC.getVoltage(2) - 1.0f);
-        jsC.move(3, jsC.getVoltage(3) - 1.0f);
+        floorController.move(2, floorController.getVoltage(2) - 1.0f);
+        floorController.move(3, floorController.getVoltage(3) - 1.0f);
 
         yield return null;
 
