@@ -58,7 +58,7 @@ public class EnemyFire : MonoBehaviour
 
             foreach (int i in positions[0])
             {
-                target = boat.gameObject.transform.position;
+                target = boat.transform.position;
 
                 // Leads the target by the distance the boat covers in flyTime at its current
                 // speed.

@@ -40,8 +40,7 @@ public class HitObstacle : MonoBehaviour
             // The push is horizontal only. If the centres share x and z, the direction is zero and
             // there is no push.
             dir.y = 0;
-            Vector3 normalDir = dir.normalized * power;
-            coll.gameObject.transform.position += normalDir;
+            coll.gameObject.transform.position += dir.normalized * power;
         }
 
     }

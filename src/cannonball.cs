@@ -36,7 +36,7 @@ public class cannonball : MonoBehaviour
 	// Update is called once per frame
 	void Update () {
         // The end point is re-read every frame so the ball follows the moving target.
-        endPos = new Vector3(enemyHitSpot.transform.position.x, enemyHitSpot.transform.position.y, enemyHitSpot.transform.position.z);
+        endPos = enemyHitSpot.transform.position;
         // Seconds since firing act as the progress fraction, so every shot arrives after one
         // second.
         float zCompletion = Time.time - startTime;

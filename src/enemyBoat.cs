@@ -41,7 +41,7 @@ public class enemyBoat : FloatingObject
 
         for (int i = 0; i < nodeParent.transform.childCount; i++)
         {
-            eNodePos[i] = nodeParent.transform.GetChild(i).gameObject.transform.position;
+            eNodePos[i] = nodeParent.transform.GetChild(i).position;
 
         }
 
@@ -139,8 +139,7 @@ public class enemyBoat : FloatingObject
     public IEnumerator slowBoat () {
 
         float currentSpeed = speed;
-        float slowSpeed = 0;
-        speed = slowSpeed;
+        speed = 0;
         yield return new WaitForSeconds(3);
 
         speed = currentSpeed;

@@ -100,12 +100,6 @@ public class gameManager : MonoBehaviour {
 
             index++;
             GameObject rockObject;
-            float nextTime = 0;
-            Vector3 posCalc = new Vector3(0.0f, 0.0f, 0.0f);
-
-            if (lastNode != null) {
-                posCalc = lastNode.transform.position;
-            }
 
             // Every sequence line needs at least four characters, or Substring throws.
             switch (events[index].Substring(0, 4)) {
@@ -118,18 +112,17 @@ public class gameManager : MonoBehaviour {
 
                     foreach (string str in times[lineNum].Split(' ')) {
                         lyricMake.timing.Add(float.Parse(str, CultureInfo.InvariantCulture));
-                        nextTime = float.Parse(str, CultureInfo.InvariantCulture);
 		            }
                     lyricMake.SetLine();
 			        break;
                 case "Rock":
                     dict.waitForAvoid = true;
 
-                    rockObject = (GameObject)Instantiate(rockAvoid);
+                    rockObject = Instantiate(rockAvoid);
                     // Places the rock ahead of the boat along z, at half the rock's depth plus
                     // three times topSpeed.
                     rockObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z + (rockObject.transform.lossyScale.z/2) + gameObject.GetComponent<moveBoat>().topSpeed * 3);
-                    frontNode = rockObject.gameObject.transform.FindChild("Front").GetComponent<nodeScript>();
+                    frontNode = rockObject.transform.FindChild("Front").GetComponent<nodeScript>();
                     break;
 
                 case "Muti":

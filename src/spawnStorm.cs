@@ -97,8 +97,7 @@ public class spawnStorm : MonoBehaviour {
         //Row boat
         boatScript.enableRowing = true;
         boatScript.targetSpeed = 13.0f;
-        Vector3 _obstaclePos = boatScript.gameObject.transform.position;
-        Instantiate(obstacles, _obstaclePos, Quaternion.identity);
+        Instantiate(obstacles, boatScript.transform.position, Quaternion.identity);
 
         stormActive = true;
 
